@@ -189,11 +189,17 @@ namespace UnityEngine
 				}
 		}
 
+		// to the collider's object and, as in Unity, to the object of the Rigidbody it is attached to
 		static void Tell(Collider receiver, Collider other, string message)
 		{
 			if (!receiver || !receiver.gameObject.activeInHierarchy) return;
-			foreach (var mb in receiver.gameObject.components.OfType<MonoBehaviour>().ToList())
-				if (mb.awoken) Messages.Call(mb, message, other);
+			var t = receiver.transform;
+			while (t != null && !t.gameObject.GetComponent<Rigidbody>()) t = t.parent;
+			var targets = new List<GameObject> { receiver.gameObject };
+			if (t != null && t.gameObject != receiver.gameObject) targets.Add(t.gameObject);
+			foreach (var go in targets)
+				foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
+					if (mb.awoken) Messages.Call(mb, message, other);
 		}
 	}
 

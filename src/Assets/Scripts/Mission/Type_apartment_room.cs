@@ -1,0 +1,2 @@
+// Комнаты квартиры
+public enum Type_apartment_room { bedroom }
