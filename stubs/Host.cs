@@ -261,6 +261,24 @@ namespace UnityEngine
 			}
 		}
 
+		// as Unity's serializer: a script's serialized arrays and [Serializable] class fields are never null
+		internal static void Defaults(object target)
+		{
+			for (var t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(flags))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
+					var type = f.FieldType;
+					if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && !type.IsAbstract)
+					{
+						var value = Activator.CreateInstance(type, true);
+						Defaults(value);
+						f.SetValue(target, value);
+					}
+				}
+		}
+
 		static object Clone(object value, Dictionary<Object, Object> map)
 		{
 			switch (value)

@@ -80,6 +80,7 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.game_object = this;
+			Copier.Defaults(c);
 			components.Add(c);
 			if (in_scene && activeInHierarchy) Host.Wake(c);
 			return c;

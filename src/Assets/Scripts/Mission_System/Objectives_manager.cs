@@ -23,7 +23,7 @@ public class Objectives_manager : MonoBehaviour {
 	[HideInInspector]
 	public bool isRemoving_needs = true;	// можно убирать значки за границу миникарты
 
-	void Awake () {
+	void Start () {
 		needs.amount_hungry = PlayerPrefs.GetFloat("amount_hungry");
 		needs.amount_energy = PlayerPrefs.GetFloat("amount_energy");
 		needs.amount_mood = PlayerPrefs.GetFloat("amount_mood");
