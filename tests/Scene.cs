@@ -24,6 +24,30 @@ static class Scene
 
 	public static Text Text(string name, Transform parent = null) => Add<Text>(name, parent);
 
+	/// <summary>A script on an inactive object: its fields are set before SetActive(true) wakes it.</summary>
+	public static T Inactive<T>(string name, Transform parent = null) where T : Component
+	{
+		var go = Obj(name, parent, true);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	public static Image[] Images(string name, int count)
+	{
+		var images = new Image[count];
+		for (int i = 0; i < count; i++) images[i] = Add<Image>(name + i);
+		return images;
+	}
+
+	public static Radar_target Radar(string name, int map_status = 0)
+	{
+		var r = Add<Radar_target>(name);
+		r.radar_source.radar_icon = Add<Image>(name + "_icon");
+		r.radar_source.sprite = new Sprite();
+		r.map_status = map_status;
+		return r;
+	}
+
 	/// <summary>A UI element inside a panel inside a panel (scripts reach transform.parent.parent).</summary>
 	public static T Nested<T>(string name, Transform parent = null) where T : Component =>
 		Add<T>(name, Obj(name + "_panel", Obj(name + "_holder", parent, true).transform, true).transform);

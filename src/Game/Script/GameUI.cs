@@ -32,6 +32,12 @@ public class GameUI : MonoBehaviour {
 		public Sprite sprite_icon_work;
 	}
 
+	void Start() {
+		for (int i = 0; i < localization_modules.Length; i++) {
+			localization_modules[i].Initialization();
+		}
+	}
+
 	// 0 - руки опущены, 1 - подняты
 	public void Anim_Pickup_hands(int id_anim) {
 		anim_pickup_hands.Play(id_anim == 0 ? "Hands_empty" : "Hand_up");
