@@ -21,5 +21,7 @@ public class Dress_manager : MonoBehaviour
 
     public void Change_dress(int id_categories, int _id_dress)
     {
+        PlayerPrefs.SetInt("id_body" + id_categories, _id_dress);
+        scr_Player_body.Load_Clothes();
     }
 }
