@@ -57,6 +57,7 @@ namespace UnityEngine
 				if (type != typeof(RectTransform)) AddComponent(type);
 		}
 
+		public static GameObject Find(string name) => Host.scene.FirstOrDefault(g => g.in_scene && g.activeInHierarchy && g.name == name);
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 		public bool activeSelf => active_self;
