@@ -20,8 +20,7 @@ public class RoomTests
 	/// <summary>A room's exit: a Warp_Room with its enter circle, leading to a point with four children.</summary>
 	static Warp_Room Exit(Transform parent)
 	{
-		var warp = Scene.Add<Warp_Room>("WarpPoint", parent);
-		Scene.Obj("Enter_Circle", warp.transform).AddComponent<MeshRenderer>();
+		var warp = Scene.Warp("WarpPoint", parent);
 		warp.Point2 = Scene.Obj("outside").transform;
 		for (int i = 0; i < 4; i++) Scene.Obj("point" + i, warp.Point2).transform.position = new Vector3(i * 5, 0, 50);
 		return warp;

@@ -39,6 +39,15 @@ static class Scene
 		return images;
 	}
 
+	/// <summary>A room entrance with its enter circle.</summary>
+	public static Warp_Room Warp(string name, Transform parent = null)
+	{
+		var warp = Inactive<Warp_Room>(name, parent);
+		Obj("Enter_Circle", warp.transform).AddComponent<MeshRenderer>();
+		warp.gameObject.SetActive(true);
+		return warp;
+	}
+
 	public static Radar_target Radar(string name, int map_status = 0)
 	{
 		var r = Add<Radar_target>(name);
