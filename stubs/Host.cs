@@ -261,7 +261,7 @@ namespace UnityEngine
 			}
 		}
 
-		// as Unity's serializer: a script's serialized arrays and [Serializable] class fields are never null
+		// as Unity's serializer: a script's serialized strings, arrays and [Serializable] class fields are never null
 		internal static void Defaults(object target)
 		{
 			for (var t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -269,7 +269,8 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
 					var type = f.FieldType;
-					if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					if (type == typeof(string)) f.SetValue(target, "");
+					else if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
 					else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && !type.IsAbstract)
 					{
 						var value = Activator.CreateInstance(type, true);

@@ -7,13 +7,6 @@ public class RoomTests
 {
 	Game game = new Game();
 
-	static Animator Npc(string name, Transform parent = null)
-	{
-		var npc = Scene.Obj(name, parent);
-		npc.AddComponent<IK_Manager_AI>().pick_Up_Point = Scene.Obj("hand", npc.transform).transform;
-		return npc.AddComponent<Animator>();
-	}
-
 	static string State(Animator a) => new[] { "BenchSittingIdle", "BenchSittingIdle2", "OfficeSittingReadingLeanBackIdle", "OfficeSittingHandRestFingerTap2", "CoffeeIdle", "PhoneIdle", "Talk_cycle_0" }
 		.FirstOrDefault(s => a.GetCurrentAnimatorStateInfo(0).IsName(s));
 
@@ -31,7 +24,7 @@ public class RoomTests
 		UI_element.Set_World_Time(hour, 0);
 		PlayerPrefs.SetFloat("time_world_h", hour);
 		var hotel = Scene.Inactive<Hotel>("hotel");
-		hotel.anim_visitors = Enumerable.Range(0, 6).Select(i => Npc("visitor" + i, Scene.Obj("seat" + i).transform)).ToArray();
+		hotel.anim_visitors = Enumerable.Range(0, 6).Select(i => Scene.Npc("visitor" + i, Scene.Obj("seat" + i).transform)).ToArray();
 		foreach (var v in hotel.anim_visitors.Skip(3)) v.gameObject.SetActive(false);
 		hotel.visitor_random_points = new[] { Scene.Obj("p0").transform, Scene.Obj("p1").transform };
 		hotel.visitor_random_points[1].position = new Vector3(3, 0, 0);
@@ -68,7 +61,7 @@ public class RoomTests
 		p.time_multiplier = 2;
 		p.pointers = new[] { Scene.Obj("eat_pointer").transform, Scene.Obj("work_pointer").transform, Exit(room.transform).transform, Scene.Obj("job_pointer").transform };
 		p.pointers[0].position = new Vector3(0, 0, 30);
-		p.anim_officiant = Npc("officiant");
+		p.anim_officiant = Scene.Npc("officiant");
 		p.camera_eat = Scene.Obj("camera_eat").transform;
 		p.camera_eat.gameObject.AddComponent<AudioListener>().enabled = false;
 		p.camera_eat.position = new Vector3(0, 3, 0);
@@ -87,9 +80,9 @@ public class RoomTests
 		p.pizzeria_words = new Pizzeria_words { text_food = Scene.Nested<Text>("food"), text_are_you_shure = Scene.Text("sure", Scene.Obj("sure_panel").transform) };
 		p.pizzeria_words.text_food.transform.parent.parent.gameObject.SetActive(false);
 		p.camera_manager.cameras = new[] { new Mission_Cameras.Camera_source { speed_camera = 1, transforms = new Transform[2] } };
-		p.anim_visitors = Enumerable.Range(0, 9).Select(i => Npc("visitor" + i)).ToArray();
+		p.anim_visitors = Enumerable.Range(0, 9).Select(i => Scene.Npc("visitor" + i)).ToArray();
 		foreach (var v in p.anim_visitors) v.gameObject.SetActive(false);
-		p.anim_worker = Npc("worker");
+		p.anim_worker = Scene.Npc("worker");
 		p.anim_button_buy = Scene.Obj("buy").AddComponent<Animator>();
 		PlayerPrefs.SetInt("option_sound", 1);
 		p.gameObject.SetActive(true);

@@ -39,6 +39,14 @@ static class Scene
 		return images;
 	}
 
+	/// <summary>A person of the town: an Animator with the NPC's hands.</summary>
+	public static Animator Npc(string name, Transform parent = null)
+	{
+		var npc = Obj(name, parent);
+		npc.AddComponent<IK_Manager_AI>().pick_Up_Point = Obj("hand", npc.transform).transform;
+		return npc.AddComponent<Animator>();
+	}
+
 	/// <summary>A room entrance with its enter circle.</summary>
 	public static Warp_Room Warp(string name, Transform parent = null)
 	{

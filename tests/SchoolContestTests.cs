@@ -7,13 +7,6 @@ public class SchoolContestTests
 {
 	Game game = new Game();
 
-	static Animator Npc(string name, Transform parent = null)
-	{
-		var npc = Scene.Obj(name, parent);
-		npc.AddComponent<IK_Manager_AI>().pick_Up_Point = Scene.Obj("hand", npc.transform).transform;
-		return npc.AddComponent<Animator>();
-	}
-
 	static Driving_School_room.Driving_school_licence Licence(string id, int cost, int need_lvl) => new Driving_School_room.Driving_school_licence
 	{
 		id_licence = id, cost = cost, need_lvl = need_lvl, sprite_licence = new Sprite(),
@@ -33,7 +26,7 @@ public class SchoolContestTests
 		s.text_question = Scene.Text("question", Scene.Obj("question").transform);
 		s.button_no = Scene.Add<Button>("no");
 		s.button_yes = Scene.Add<Button>("yes");
-		s.anim_male = Npc("instructor");
+		s.anim_male = Scene.Npc("instructor");
 		var walk = s.anim_male.gameObject.AddComponent<Simple_Movement_AI>();
 		walk.anim = s.anim_male;
 		walk.target_move = Scene.Obj("car_door").transform;
@@ -45,8 +38,8 @@ public class SchoolContestTests
 		s.scr_Warp_Room.player = game.player;
 		s.scr_Warp_Room.Point2 = Scene.Obj("inside").transform;
 		s.pointers = new[] { Scene.Obj("p0"), Scene.Warp("exit").gameObject, Scene.Obj("p2") };
-		s.anim_workers = new[] { Npc("worker") };
-		s.anim_visitors = Enumerable.Range(0, 7).Select(i => Npc("visitor" + i, Scene.Obj("seat").transform)).ToArray();
+		s.anim_workers = new[] { Scene.Npc("worker") };
+		s.anim_visitors = Enumerable.Range(0, 7).Select(i => Scene.Npc("visitor" + i, Scene.Obj("seat").transform)).ToArray();
 		s.visitor_random_points = new[] { Scene.Obj("spot").transform };
 		s.camera_place = Scene.Obj("camera_place").transform;
 		s.camera_place.position = new Vector3(5, 2, 0);
@@ -115,7 +108,7 @@ public class SchoolContestTests
 		c.oponents_burger_transform = new[] { Scene.Obj("b0").transform, Scene.Obj("b1").transform };
 		c.oponents_point_sit = new[] { Scene.Obj("sit0").transform, Scene.Obj("sit1").transform };
 		c.oponents_anim_ik = new[] { Scene.Obj("ik0").AddComponent<Animator>(), Scene.Obj("ik1").AddComponent<Animator>() };
-		c.oponents_anim_human = new[] { Npc("rival0"), Npc("rival1") };
+		c.oponents_anim_human = new[] { Scene.Npc("rival0"), Scene.Npc("rival1") };
 		c.panel_competition = Scene.Obj("panel", null, true).transform;
 		c.point_stay_start = c.oponents_point_sit;
 		c.point_stand = Enumerable.Range(0, 3).Select(i => { var t = Scene.Obj("stand" + i).transform; t.position = new Vector3(i, 0, 0); return t; }).ToArray();
