@@ -149,9 +149,9 @@ public class HudTests
 		Assert.True(warp.radar_source.radar_icon.gameObject.activeSelf);
 		ui.Enable_radar_vehicle(false);
 		Host.Frame(0.1f);
-		Assert.True(bike.gameObject.activeSelf);
-		Assert.False(bike.radar_source.radar_icon.gameObject.activeSelf);
+		Assert.False(bike.radar_source.radar_icon.enabled);
 		ui.Enable_radar_vehicle(true);
+		Assert.True(bike.radar_source.radar_icon.enabled);
 		Assert.True(bike.radar_source.radar_icon.gameObject.activeSelf);
 	}
 

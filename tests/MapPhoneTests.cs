@@ -56,8 +56,10 @@ public class MapPhoneTests
 
 		t[1].Add_Remove_Target(false);
 		Assert.False(t[1].radar_source.radar_icon.gameObject.activeSelf);
+		t[1].Add_Remove_Target(true);
 		t[1].Disable();
-		Assert.False(t[1].gameObject.activeSelf);
+		Host.Frame(0.1f);
+		Assert.False(t[1].radar_source.radar_icon.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -30,20 +30,21 @@ public class Radar_target : MonoBehaviour {
 	}
 
 	public void Enable () {
-		gameObject.SetActive(true);
 		enabled = true;
+		radar_source.radar_icon.enabled = true;
 		Show_icon();
 	}
 
+	// Метка убрана с карты
 	public void Disable () {
+		enabled = false;
 		radar_source.radar_icon.gameObject.SetActive(false);
-		gameObject.SetActive(false);
 	}
 
-	// Метка скрыта, объект остаётся активным
+	// Метка скрыта, её объект остаётся активным
 	public void Disable_non_deactive () {
-		radar_source.radar_icon.gameObject.SetActive(false);
 		enabled = false;
+		radar_source.radar_icon.enabled = false;
 	}
 
 	public void Add_Remove_Target (bool isAdd) {
