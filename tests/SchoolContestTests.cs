@@ -133,7 +133,7 @@ public class SchoolContestTests
 		Assert.True(game.gameUI.isHide_Controls);
 		Assert.Equal(c.point_player_sit.position, game.player.transform.position);
 		Scene.Run(3.1f);
-		c.Button_action(c.id_target + 1 == 4 ? 0 : 4);
+		c.Button_action(4);
 		Assert.Equal("m1:\n0", c.localization_modules[1].text_target[0].text);
 		Assert.Equal("-15", c.text_add_scores[0].text);
 		for (int i = 0; i < 11; i++)

@@ -68,8 +68,13 @@ public class Warp_Room_stealing : MonoBehaviour {
 				Camera.main.GetComponent<GameUI>().mapUI.mini_map_black.gameObject.SetActive(false);
 			}
 			else{
-				if(this is Warp_Room) Camera.main.GetComponent<UI_element>().temp_room = temp = temp ? temp : Instantiate (Resources.Load ("Prefabs/Rooms/" + WarpName), transform.position + Vector3.up * 1000, Quaternion.identity) as GameObject;
-				else Mission_stealing.id_cops = id_warp;
+				if(this is Warp_Room){ // обычная комната становится текущей
+					if(!temp)
+						temp = Instantiate (Resources.Load ("Prefabs/Rooms/" + WarpName), transform.position + Vector3.up * 1000, Quaternion.identity) as GameObject;
+					Camera.main.GetComponent<UI_element>().temp_room = temp;
+				}
+				else
+					Mission_stealing.id_cops = id_warp;
 				if(!temp){
 					temp = Instantiate (Resources.Load ("Prefabs/Rooms_Stealing/" + WarpName), new Vector3(gameObject.transform.position.x,gameObject.transform.position.y + 1000,gameObject.transform.position.z), Quaternion.identity) as GameObject;
 				}
