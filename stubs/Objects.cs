@@ -225,9 +225,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, Messages.no_argument);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			var m = Messages.Find(GetType(), methodName, value);
-			object[] args = m.GetParameters().Length == 0 ? new object[0] : new[] { Messages.Convert(value, m.GetParameters()[0].ParameterType) };
-			return StartCoroutine((IEnumerator)m.Invoke(this, args));
+			return StartCoroutine((IEnumerator)Messages.Invoke(this, Messages.Find(GetType(), methodName, value), value));
 		}
 		public void StopCoroutine(Coroutine routine)
 		{
@@ -276,18 +274,22 @@ namespace UnityEngine
 		{
 			var m = Find(target.GetType(), name, value ?? no_argument);
 			if (m == null) return false;
-			var ps = m.GetParameters();
-			object[] args;
-			if (ps.Length == 0) args = new object[0];
-			else if (value == null || value == no_argument)
+			if (m.GetParameters().Length == 1 && (value == null || value == no_argument))
 			{
 				Debug.LogError($"Failed to call function {name} of class {target.GetType().Name}: it requires 1 parameter");
 				return true;
 			}
-			else args = new[] { Convert(value, ps[0].ParameterType) };
-			try { if (m.Invoke(target, args) is IEnumerator routine) target.StartCoroutine(routine); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			if (Invoke(target, m, value) is IEnumerator routine) target.StartCoroutine(routine);
 			return true;
+		}
+
+		// calls the method with the argument converted to its parameter, rethrowing what the method throws
+		internal static object Invoke(MonoBehaviour target, MethodInfo m, object value)
+		{
+			var ps = m.GetParameters();
+			object[] args = ps.Length == 0 ? new object[0] : new[] { Convert(value, ps[0].ParameterType) };
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
 		}
 
 		internal static void Send(GameObject go, string name, object value)
