@@ -37,7 +37,7 @@ static class Program
 		player.AddComponent<Player_body>().pants = new GameObject[0];
 		var cam = Main_camera();
 		var ui = cam.AddComponent<UI_element>();
-		cam.AddComponent<GameUI>();
+		cam.AddComponent<GameUI>().panels.playerControl = new GameObject("Player_control");
 		cam.AddComponent<PlayerCamera>();
 		ui.player = player;
 		ui.speed_time = 0.5f;

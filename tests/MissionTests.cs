@@ -11,9 +11,9 @@ public class MissionTests
 	T Mission<T>() where T : MonoBehaviour
 	{
 		next_mission.SetActive(false);
-		game.gameUI.story_missions = new[] { Scene.Obj("done"), next_mission };
-		PlayerPrefs.SetInt("Story_mission", 0);
 		var m = Scene.Inactive<T>(typeof(T).Name);
+		game.gameUI.story_missions = new[] { m.gameObject, next_mission };
+		PlayerPrefs.SetInt("Story_mission", 0);
 		var messages = (Mission_Message)typeof(T).GetField("message_manager").GetValue(m);
 		messages.message_sources = Enumerable.Range(0, 11).Select(i => new Mission_Message.Message_source { key_localization = "m" + i }).ToArray();
 		messages.button_skip = Scene.Add<Button>("skip");
@@ -61,7 +61,6 @@ public class MissionTests
 		tut.tutorial_circle = Scene.Obj("circle", null, true).transform;
 		tut.tutorial_circle.gameObject.AddComponent<Animator>();
 		PlayerPrefs.SetFloat("amount_mood", 0.6f);
-		tut.gameObject.SetActive(true);
 		Scene.Run(0.7f);
 		Assert.False(game.gameUI.mapUI.button_show_map.enabled);
 		Assert.True(game.gameUI.isHide_Controls);

@@ -112,6 +112,7 @@ public class RoomTests
 		Assert.Equal("meal1", p.pizzeria_meals_UI_change.text_name.text);
 		Assert.True(p.anim_officiant.GetBool("Crouch"));
 		Scene.Run(0.8f);
+		Assert.False(game.gameUI.panels.playerControl.activeSelf);
 		Assert.False(p.anim_officiant.GetBool("Crouch"));
 		Assert.Same(p.pizzeria_meals[1].meal.transform.parent.gameObject, p.anim_officiant.GetComponent<IK_Manager_AI>().t_obj);
 		Assert.True(p.pizzeria_meals[1].meal.activeSelf);
@@ -129,6 +130,7 @@ public class RoomTests
 		Assert.Equal(p.pos_player_after_eating.position, game.player.transform.position);
 		Assert.True(game.playerCamera.enabled);
 		Assert.False(game.gameUI.isHide_Controls);
+		Assert.True(game.gameUI.panels.playerControl.activeSelf);
 		Assert.False(p.anim_officiant.GetComponent<IK_Manager_AI>().t_obj);
 		Assert.False(p.pizzeria_meals[1].meal.activeSelf);
 		Assert.False(p.camera_eat.GetComponent<AudioListener>().enabled);

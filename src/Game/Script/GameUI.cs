@@ -36,6 +36,12 @@ public class GameUI : MonoBehaviour {
 		for (int i = 0; i < localization_modules.Length; i++) {
 			localization_modules[i].Initialization();
 		}
+		Load_Mission();
+	}
+
+	// управление игрока видно, пока оно не скрыто
+	void Update() {
+		panels.playerControl.SetActive(!isHide_Controls);
 	}
 
 	// 0 - руки опущены, 1 - подняты
