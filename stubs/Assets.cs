@@ -18,7 +18,7 @@ public class RCCCarControllerV2 : MonoBehaviour
 [System.Serializable]
 public class Fuel
 {
-	public string fuel_pp_key;
+	public string fuel_pp_key = "";
 	public float fuel_max_value;
 }
 

@@ -36,6 +36,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			foreach (var g in scene) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }	// the old scene's objects read as null, as after a scene change
 			scene.Clear(); coroutines.Clear(); destroy_queue.Clear(); resources.Clear(); overlaps.Clear();
 			keys_next.Clear(); keys_now.Clear();
 			PlayerPrefs.values.Clear();

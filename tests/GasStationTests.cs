@@ -12,11 +12,7 @@ public class GasStationTests
 
 	public GasStationTests()
 	{
-		var dashboard = game.gameUI.scr_RCCDashboardInputs = game.cam.AddComponent<RCCDashboardInputs>();
-		dashboard.fuel_data = new Fuel { fuel_pp_key = "fuel_car", fuel_max_value = 50 };
 		PlayerPrefs.SetFloat("fuel_car", 0.4f);
-		dashboard.Set_fuel_data(null);
-
 		station = Scene.Inactive<Gas_Station>("gas_station");
 		station.cost_1_Lit = 2;
 		var pointer = Scene.Inactive<Pointer>("pump_pointer");
@@ -58,12 +54,13 @@ public class GasStationTests
 		car = Scene.Obj("car");
 		car.tag = "Vehicle";
 		car.transform.position = new Vector3(0, 1, 40);
-		Scene.Box(car, 1);
-		car.AddComponent<CarComponents>();
+		Scene.Box(car, 1, true);
+		car.AddComponent<CarComponents>().fuel_data = new Fuel { fuel_pp_key = "fuel_car", fuel_max_value = 50 };
 		controller = car.AddComponent<RCCCarControllerV2>();
 		controller.allWheelColliders = Enumerable.Range(0, 4).Select(i => Scene.Obj("wheel" + i, car.transform).AddComponent<WheelCollider>()).ToArray();
 		for (int i = 0; i < 4; i++) controller.allWheelColliders[i].transform.localPosition = new Vector3(i % 2 - 0.5f, 0, i / 2 - 0.5f);
 		Host.Frame(0.1f);
+		Scene.Walk(game.player, car.transform.position);
 	}
 
 	[Fact]

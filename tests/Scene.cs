@@ -136,6 +136,7 @@ class Game
 		vehicleCamera = cam.AddComponent<VehicleCamera>();
 		vehicleCamera.enabled = false;
 		cam.AddComponent<GameControl>();
+		gameUI.scr_RCCDashboardInputs = cam.AddComponent<RCCDashboardInputs>();
 
 		var hud = Scene.Obj("HUD", canvas.transform, true).transform;
 		ui.speed_time = 1;

@@ -232,6 +232,14 @@ public class ShopGarageTests
 		Scene.Walk(game.player, new Vector3(30, 0, 0));
 		Assert.True(g.anim_garage.GetCurrentAnimatorStateInfo(0).IsName("close_door"));
 		Assert.True(g.collider_stop.activeSelf);
+
+		var car = game.ui.player_vehicles[1];
+		car.tag = "Vehicle";
+		Scene.Box(car, 1, true);
+		Scene.Walk(car, game.player.transform.position);
+		Scene.Walk(car, Vector3.zero);
+		Scene.Run(0.3f);
+		Assert.True(g.anim_garage.GetCurrentAnimatorStateInfo(0).IsName("open_door"));
 	}
 
 	[Fact]

@@ -11,7 +11,13 @@ public class GameControl : MonoBehaviour {
 		RCCCarControllerV2 controller = vehicle.GetComponent<RCCCarControllerV2>();
 		CarComponents car = vehicle.GetComponent<CarComponents>();
 		if (controller) controller.canControl = !(car && car.isTaxi);
+		if (car) GetComponent<GameUI>().scr_RCCDashboardInputs.Set_fuel_data(car.fuel_data);
 		Switch_camera(vehicle);
+	}
+
+	// игрок в транспорте едет вместе с ним
+	void Update () {
+		if (UI_element.player_vehicles_current) GetComponent<UI_element>().player.transform.position = vehicle.position;
 	}
 
 	public void GetOutVehicle () {
