@@ -57,8 +57,6 @@ public class MenuTests
 		Host.system_language = SystemLanguage.Russian;
 		Host.Frame(0.1f);
 		Assert.Equal(1, PlayerPrefs.GetInt("language"));
-		Menu();
-		Host.Frame(0.1f);
 		Assert.Equal("Русский", title.text);
 	}
 

@@ -14,10 +14,6 @@ public class Main_Menu : MonoBehaviour {
 		Debug.logger.filterLogType = LogType.Warning;
 
 		AdmobAd.Instance().LoadInterstitialAd(true);
-		localization_modules[0].Load_language();
-		for (int i = 0; i < localization_modules.Length; i++) {
-			localization_modules[i].Initialization();
-		}
 		//Первый запуск
 		if(PlayerPrefs.GetInt("First_start") == 0){
 		    	Debug.LogError("call Main_Menu.Start");
@@ -48,6 +44,10 @@ public class Main_Menu : MonoBehaviour {
 			
 			PlayerPrefs.SetInt("First_start", 1);
 			PlayerPrefs.SetInt("buy_car_" + 12, 1);
+		}
+		localization_modules[0].Load_language();
+		for (int i = 0; i < localization_modules.Length; i++) {
+			localization_modules[i].Initialization();
 		}
 	}
 
