@@ -45,7 +45,7 @@ namespace UnityEngine
 	{
 		public static SystemLanguage systemLanguage => Host.system_language;
 		public static int loadedLevel { get; internal set; }
-		public static void LoadLevel(int index) => Host.requested_level = index;
+		public static void LoadLevel(int index) => Host.requested_level = loadedLevel = index;
 	}
 
 	public enum LogType { Error, Warning, Log }

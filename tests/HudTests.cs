@@ -185,6 +185,6 @@ public class HudTests
 		Assert.Equal(0.75f, PlayerPrefs.GetFloat("Fat"));
 		Assert.True(body.shirts[0].activeSelf);
 		ui.Reload_lvl();
-		Assert.Equal(0, Host.requested_level);
+		Assert.Equal(1, Host.requested_level);
 	}
 }

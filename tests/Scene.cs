@@ -112,6 +112,7 @@ class Game
 	public Game()
 	{
 		Scene.Reset();
+		Application.LoadLevel(1);
 		PlayerPrefs.SetInt("player_money", 200);
 		canvas = Scene.Obj("Canvas", null, true);
 		player = Scene.Obj("Player");
