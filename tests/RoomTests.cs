@@ -178,7 +178,7 @@ public class RoomTests
 		bed.text_price_7am = Scene.Text("7am");
 		bed.text_price_7pm = Scene.Text("7pm");
 		bed.text_price_7clock = Scene.Text("7h");
-		bed.camera_manager.cameras = new[] { new Mission_Cameras.Camera_source { transforms = new Transform[2], player_pos_after = Scene.Obj("wake_up").transform } };
+		bed.camera_manager.cameras = new[] { new Mission_Cameras.Camera_source { transforms = new[] { bed.point_camera.transform, bed.point_camera.transform }, player_pos_after = Scene.Obj("wake_up").transform } };
 		bed.camera_manager.cameras[0].player_pos_after.position = new Vector3(2, 0, 8);
 		bed.gameObject.SetActive(true);
 		Host.Frame(0.1f);
@@ -229,5 +229,10 @@ public class RoomTests
 		Assert.Equal(200, Game.money);
 		Assert.Equal(0.7f, PlayerPrefs.GetFloat("amount_energy"), 3);
 		Assert.Equal(bed.point_camera.transform.position, game.cam.transform.position);
+		Scene.Run(421, 1);
+		Assert.Equal(new Vector3(2, 0, 8), game.player.transform.position);
+		Assert.Equal(-1, Camera.main.cullingMask);
+		Assert.False(game.gameUI.isHide_Controls);
+		Assert.Null(bed.transform.parent.GetComponentInChildren<Warp_Room>());
 	}
 }

@@ -131,9 +131,12 @@ public class sleep : MonoBehaviour
 
                 UI_element_scr.Enable_change_light(false);
 
-                scr_warp_room.gameObject.SetActive(true);
+                if (!player_house)
+                {
+                    scr_warp_room.gameObject.SetActive(true);
 
-                scr_warp_room.transform.FindChild("Enter_Circle").GetComponent<MeshRenderer>().enabled = true;
+                    scr_warp_room.transform.FindChild("Enter_Circle").GetComponent<MeshRenderer>().enabled = true;
+                }
                
                 Button_menu(0);
             }
