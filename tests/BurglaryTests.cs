@@ -164,6 +164,12 @@ public class BurglaryTests
 		Assert.True(game.ik.anim.GetCurrentAnimatorStateInfo(0).IsName("Empty_right_hand"));
 		Host.Frame(0.1f);
 		Assert.False(game_lock.isFinish);
+		game_lock.Button_close();
+		Scene.Run(0.2f);
+		Assert.True(Mission_stealing.button_action_stealing.gameObject.activeSelf);
+		Assert.Equal(-1, Camera.main.cullingMask);
+		Mission_stealing.button_action_stealing.onClick.Invoke();
+		game_lock = door.load_object.GetComponent<Breaking_lock>();
 		game_lock.Button_pin();
 		game_lock.Button_pin();
 		Host.Frame(0.1f);
@@ -172,6 +178,7 @@ public class BurglaryTests
 		Assert.Equal(-1, Camera.main.cullingMask);
 		Assert.True(game.ui.isDayColorEdit);
 		Assert.False(door.gameObject.activeSelf);
+		Assert.False(game_lock);
 		Assert.Equal("alarm", alarm.aSource.clip.name);
 		Assert.True(alarm.aSource.loop);
 		Assert.StartsWith("Time 0:", Mission_stealing.text_message.text);
@@ -218,6 +225,7 @@ public class BurglaryTests
 		Host.Frame(0.1f);
 		Assert.True(Mission_stealing.isEnable_cops);
 		Assert.False(alarm.gameObject.activeSelf);
+		Assert.False(hack);
 
 		var safe = Lock(Ray_trigger_breaking_lock.Breack_type.b_safe_code, "Prefabs/Rooms/Lock_safe_code", Scene.Obj("safe").AddComponent<Breaking_scroll_lock>());
 		safe.transform.position = new Vector3(0, 0, 20);
@@ -228,5 +236,6 @@ public class BurglaryTests
 		Host.Frame(0.1f);
 		Assert.InRange(Game.money, 220, 319);
 		Assert.False(safe.gameObject.activeSelf);
+		Assert.False(dial);
 	}
 }

@@ -16,4 +16,9 @@ public class Breaking_lock : MonoBehaviour {
 		cur_pin++;
 		if (cur_pin >= count_pins) isFinish = true;
 	}
+
+	// закрыть мини-игру, не закончив
+	public void Button_close () {
+		Destroy(gameObject);
+	}
 }

@@ -11,4 +11,9 @@ public class Breaking_scroll_lock : MonoBehaviour {
 		cur_click++;
 		isFinish = cur_click >= count_clicks;
 	}
+
+	// закрыть мини-игру, не закончив
+	public void Button_close () {
+		Destroy(gameObject);
+	}
 }

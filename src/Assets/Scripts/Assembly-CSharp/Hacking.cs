@@ -28,4 +28,9 @@ public class Hacking : MonoBehaviour {
 		else if (class_hack_pone_code.timer_manager != null) class_hack_pone_code.timer_manager.Remove_time(10);
 		input = "";
 	}
+
+	// закрыть мини-игру, не закончив
+	public void Button_close () {
+		Destroy(gameObject);
+	}
 }

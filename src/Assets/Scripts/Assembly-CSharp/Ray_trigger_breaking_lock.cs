@@ -180,6 +180,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour {
 		Camera.main.SendMessage("Button_look_camera_forward", 1);
 		if(!isReady_disable_time_color && isDisable_time_color)
 			scr_UI_element.Enable_change_light(true);
+		Destroy(load_object);
 		gameObject.SetActive(false);
 	}
 
