@@ -328,5 +328,7 @@ public class MapPhoneTests
 		game.vehicleCamera.target = car.transform;
 		call.Call(0);
 		Assert.True(call.panel_call.activeSelf);
+		call.Button_end_call();
+		Assert.False(call.aSource.isPlaying);
 	}
 }

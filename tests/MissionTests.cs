@@ -86,6 +86,7 @@ public class MissionTests
 		var hand = tut.tutorial_hand.gameObject;
 		Scene.Run(7.1f);
 		Assert.False(hand);
+		Assert.False(tut.tutorial_circle);
 		Assert.False(game.gameUI.isHide_Controls);
 		Finished(tut);
 	}

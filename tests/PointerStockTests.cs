@@ -209,6 +209,9 @@ public class PointerStockTests
 		Assert.True(stock.Stock_obj[2].gameObject.activeSelf);
 		stock.Plant_place_active(false);
 		Assert.False(stock.plant_place.activeSelf);
+		stock.Count = 4;
+		stock.Remove_Obj();
+		Assert.Equal(3, stock.Count);
 	}
 
 	[Fact]
@@ -278,7 +281,7 @@ public class PointerStockTests
 		Scene.Run(0.2f);
 		Assert.Null(trailer_root.GetComponent<HingeJoint>());
 		Assert.True(support.enabled);
-		Scene.Walk(car, Vector3.zero);
+		Scene.Walk(car, new Vector3(0, 0, 5));
 		Host.Press(KeyCode.T);
 		Host.Frame(0.1f);
 		Assert.Null(trailer_root.GetComponent<HingeJoint>());

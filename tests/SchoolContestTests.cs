@@ -166,6 +166,12 @@ public class SchoolContestTests
 		Assert.False(game.ui.text_talking.transform.parent.gameObject.activeSelf);
 		Assert.Equal(735, PlayerPrefs.GetInt("eat_comp_record"));
 		Assert.Equal("3", c.text_start_timer.text);
+		Scene.Run(73);
+		c.Take_Message("EnterCompetition");
+		Assert.Equal("talk0", game.ui.text_message.text);
+		UI_element.time_world_h = 19;
+		c.Take_Message("EnterCompetition");
+		Assert.True(c.anim_player_ik.gameObject.activeSelf);
 
 		c = Contest(735, 12);
 		c.Take_Message("EnterCompetition");

@@ -137,6 +137,7 @@ public class App_call : MonoBehaviour {
 		panel_head.SetActive(true);
 		panel_content_calls.SetActive(true);
 		panel_call.SetActive(false);
+		aSource.Stop();
 		if(t_Coroutine != null) StopCoroutine(t_Coroutine);
 	}
 }

@@ -170,7 +170,7 @@ public class Obj_stock : MonoBehaviour
 					if(type == Type_pick_Obj.WorkForm || type == Type_pick_Obj.Garbage) this.transform.parent.parent.SendMessage("Remove", this.transform.parent.gameObject);
 					else
 					{
-						if(Stock_obj.Length > 0) { Stock_obj[Count].gameObject.SetActive(false); }
+						if(Count < Stock_obj.Length) { Stock_obj[Count].gameObject.SetActive(false); }
 					}
 				}
 			}

@@ -146,7 +146,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour {
 			}
 			else{
 				if(message_taker_steal_noice)
-					message_taker_steal_noice.SendMessage("Take_Message",-102);
+					message_taker_steal_noice.SendMessage("Take_Message",-102f);
 				Transform_UI(false);
 				gameObject.SetActive(false);
 			}

@@ -162,6 +162,7 @@ public class Competition_Eating : MonoBehaviour
 		anim_player_ik.transform.SetParent (scr_IK_Manager.pick_Up_Point.transform.parent);
 		anim_player_ik.transform.localPosition = new Vector3 (1.099645f, -0.3552807f, -0.6342871f);
 		anim_player_ik.transform.localRotation = Quaternion.Euler (10.704f, -51.822f, -3.448f);
+		anim_player_ik.gameObject.SetActive (true);
 
 		scr_IK_Manager.GetComponent<Animator> ().Play ("eat_competition");
 		scr_IK_Manager.GetComponent<Rigidbody> ().isKinematic = true;
@@ -617,6 +618,7 @@ public class Competition_Eating : MonoBehaviour
 				UI_element.time_world_m = Random.Range (1, 45);
 			}
 		}
+		isFirst_play = false;
 	}
 
 	void Enable_disable_competition (bool isEnable)

@@ -307,6 +307,7 @@ public class Tut_Aims : MonoBehaviour
 
 		// Уничтожаем обьекты.
 		Destroy( tutorial_hand.gameObject );
+		Destroy( tutorial_circle.gameObject );
 		Destroy( gameObject );
 	}
 }
