@@ -109,7 +109,7 @@ public class RoomTests
 		Assert.Equal(1, Camera.main.cullingMask);
 
 		game.ui.Button_temp_room(1);
-		Assert.Equal("meal1", p.pizzeria_meals_UI_change.text_name.text);
+		Assert.Equal("Day", p.pizzeria_meals_UI_change.text_name.text);
 		Assert.True(p.anim_officiant.GetBool("Crouch"));
 		Scene.Run(0.8f);
 		Assert.False(game.gameUI.panels.playerControl.activeSelf);

@@ -182,7 +182,7 @@ public class Gas_Station : MonoBehaviour
 			sliders [i].maxValue = scr_GameUI.scr_RCCDashboardInputs.fuel_data.fuel_max_value - Mathf.Lerp (0, scr_GameUI.scr_RCCDashboardInputs.fuel_data.fuel_max_value, RCCDashboardInputs.fuel_current);
 			Calculate_cost_slider (i);
 		}
-		if (cost [1]-add_cost == 0) {
+		if (cost [0]-add_cost == 0) {
 			panel_content.SetActive (false);
 			panel_content_mobile.SetActive (false);
 			text_tank_full.gameObject.SetActive (true);

@@ -41,6 +41,7 @@ public class Trailer : MonoBehaviour {
 			}
 		}	else	{
 			isConnect = false;
+			isCanConnect = carRB != null;
 			Destroy (hingeJoint);
 			for (int i = 0; i < support.Length; i++)	{
 				support[i].enabled = true;

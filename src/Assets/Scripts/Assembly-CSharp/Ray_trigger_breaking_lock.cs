@@ -188,7 +188,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 		if(other.tag  == "Player")
 			Send_Messages(1);
-		if(meshRenderer)
+		if(meshRenderer && other.tag == "Player")
 			meshRenderer.enabled = true;
 	}
 
@@ -196,7 +196,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour {
 	void OnTriggerExit(Collider other){
 		if(other.tag == "Player")
 			Send_Messages(0);
-		if(meshRenderer)
+		if(meshRenderer && other.tag == "Player")
 			meshRenderer.enabled = false;
 	}
 

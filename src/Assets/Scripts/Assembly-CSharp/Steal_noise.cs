@@ -52,7 +52,7 @@ public class Steal_noise : MonoBehaviour {
 				isVictim_in_home = false;
 			}
 			int rand2 = Random.Range(0,4);
-			if(rand < 2)
+			if(rand2 < 2)
 				signalling.SetActive(false);
 		}
 		else if(thiefLvl == 3){
@@ -64,7 +64,7 @@ public class Steal_noise : MonoBehaviour {
 				isVictim_in_home = false;
 			}
 			int rand2 = Random.Range(0,4);
-			if(rand < 3)
+			if(rand2 < 3)
 				signalling.SetActive(false);
 		}
 	}

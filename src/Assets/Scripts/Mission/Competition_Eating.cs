@@ -595,6 +595,10 @@ public class Competition_Eating : MonoBehaviour
 		oponents_anim_human [1].gameObject.SetActive (false);
 		
 		finish_obj.SetActive (false);
+		for (int i = 0; i < audio_sources_eat.Length; i++)
+			Destroy (audio_sources_eat [i].gameObject);
+		for (int i = 0; i < oponent_audioSource.Length; i++)
+			Destroy (oponent_audioSource [i].gameObject);
 		
 		if (scores_player > record) {
 			UI_element scr_UI_element = Camera.main.GetComponent<UI_element> ();

@@ -176,7 +176,7 @@ public class Pizzeria : MonoBehaviour
             pizzeria_words.text_are_you_shure.transform.parent.gameObject.SetActive(false);
 
             pizzeria_meals_UI_change.image_meal.sprite = pizzeria_meals[id_button].sprite_meal;
-            pizzeria_meals_UI_change.text_name.text = pizzeria_meals[id_button].name;
+            pizzeria_meals_UI_change.text_name.text = LanguageManager.Instance.GetTextValue(pizzeria_meals[id_button].key_localization);
             pizzeria_meals_UI_change.text_energy.text = pizzeria_meals[id_button].hungry.ToString();
             pizzeria_meals_UI_change.text_cost.text = pizzeria_meals[id_button].cost + "$";
 
