@@ -78,7 +78,7 @@ public class Driving_School_room : MonoBehaviour
 				licences [i].icon_licence.sprite = licences [i].sprite_licence;
 				if (licences [i].need_lvl > 0)
 				{
-					licences [i].text_need_lvl.text = "LVL" + licences [i].need_lvl+"";
+					licences [i].text_need_lvl.text = "LVL" + licences [i].need_lvl;
 					licences [i].text_need_id_licence.text = licences [licences [i].id_element_licence_need].id_licence;
 					licences [i].icon_need_licence.sprite = licences [licences [i].id_element_licence_need].sprite_licence;
 				}

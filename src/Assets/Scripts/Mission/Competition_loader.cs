@@ -27,7 +27,7 @@ public class Competition_loader : MonoBehaviour
 
 	public void Compare_ (int i, Collider other)
 	{
-		if (other.gameObject.tag == "" + reaction_tags [i]) {
+		if (other.gameObject.tag == reaction_tags [i]) {
 			temp_create_obj = Instantiate (Resources.Load (path_competition), pos_creation, Quaternion.Euler (rot_creation), transform.parent) as GameObject;
 			
 			if (!isDontDeactive)

@@ -49,7 +49,7 @@ public class Pointer : MonoBehaviour
 
     public void Compare_(int i, Collider other)
     {
-        if (other.gameObject.tag == string.Empty + reaction_tags[i])
+        if (other.gameObject.tag == reaction_tags[i])
         {
             if (name_taker != string.Empty)
             {

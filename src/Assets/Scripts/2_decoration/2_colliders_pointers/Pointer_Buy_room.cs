@@ -53,7 +53,7 @@ public class Pointer_Buy_room : MonoBehaviour
     
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == string.Empty + reaction_tag)
+        if (other.gameObject.tag == reaction_tag)
         {
             if (state == 0)
             {

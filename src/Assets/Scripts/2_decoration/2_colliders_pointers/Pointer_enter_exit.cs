@@ -28,7 +28,7 @@ public class Pointer_enter_exit : MonoBehaviour
 
     public void Compare_(int i, Collider other, int id_trigger)
     {
-        if (other.gameObject.tag == string.Empty + reaction_tags[i])
+        if (other.gameObject.tag == reaction_tags[i])
         {
             if (name_taker != string.Empty)
             {

@@ -44,7 +44,7 @@ public class house : MonoBehaviour {
         pos_hangar = hangar.position;
 
         for (int i = 0; i < product.Length; i++) {
-            if (PlayerPrefs.GetInt("" + name + "_" + i) == 1)
+            if (PlayerPrefs.GetInt(name + "_" + i) == 1)
             {
                 product[i].house_product.SetActive(true);
 
@@ -71,7 +71,7 @@ public class house : MonoBehaviour {
 
 	        for (int i = 0; i < product.Length; i++)
 	        {
-	            if (PlayerPrefs.GetInt("" + name + "_" + i) == 1)
+	            if (PlayerPrefs.GetInt(name + "_" + i) == 1)
 	            {
 	                product[i].house_product.SetActive(true);
 

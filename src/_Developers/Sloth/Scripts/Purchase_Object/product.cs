@@ -35,7 +35,7 @@ public class product : MonoBehaviour {
 
             house_scr.name_product_buy = text_name.text;
 
-            PlayerPrefs.SetInt("" + house_scr.name + "_" + id_obj, 1);
+            PlayerPrefs.SetInt(house_scr.name + "_" + id_obj, 1);
 
             house_scr.StartCoroutine("camerea_target");
 

@@ -34,11 +34,11 @@ public class shop : MonoBehaviour {
             if (id_obj_enter == 1 && !create_shop_product)
             {
                 inst_obj_prod = new GameObject[house_scr.product.Length];
-                text_name_obj_enter.text = "" + house_scr.name;
+                text_name_obj_enter.text = house_scr.name;
 
                 for (int i = 0; i < house_scr.product.Length; i++)
                 {
-                    if (PlayerPrefs.GetInt("" + house_scr.name + "_" + i) == 0)
+                    if (PlayerPrefs.GetInt(house_scr.name + "_" + i) == 0)
                     {
                         GameObject inst_pref_shop_prod = Instantiate(prefab_shop_product, panel_shop.transform.position, Quaternion.identity) as GameObject;
 
@@ -50,7 +50,7 @@ public class shop : MonoBehaviour {
 
                         inst_pref_shop_prod.transform.parent = panel_shop.transform.GetChild(0).GetChild(0);
 
-                        sc_product.text_name.text = "" + house_scr.product[i].name_product;
+                        sc_product.text_name.text = house_scr.product[i].name_product;
                         sc_product.price_obj = house_scr.product[i].price_proguct;
 
                         sc_product.sptite_icon.sprite = house_scr.product[i].icon_product;
