@@ -16,14 +16,14 @@ public class Driving_School_room : MonoBehaviour
 		public Image icon_licence;
 		public GameObject exam_vechile;
 		public int subline_id;
-		[HeaderAttribute("---Requirements---")]
-		[TooltipAttribute("индекс елемента этого массива")]
+		[Header("---Requirements---")]
+		[Tooltip("индекс елемента этого массива")]
 		public int id_element_licence_need;
 		public int need_lvl;
 		public Text text_need_id_licence;
 		public Text text_need_lvl;
 		public Image icon_need_licence;
-		[HeaderAttribute("---Cost---")]
+		[Header("---Cost---")]
 		public int cost;
 		public Text text_cost;
 

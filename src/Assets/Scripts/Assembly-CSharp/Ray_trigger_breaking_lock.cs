@@ -171,7 +171,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour {
 
 	//Завершение мини-игры и отключение триггера
 	void Deactive_me(){
-		if(break_type == Ray_trigger_breaking_lock.Breack_type.b_safe_code)
+		if(break_type == Breack_type.b_safe_code)
 			PlayerPrefs.SetInt("player_money", PlayerPrefs.GetInt("player_money") + Random.Range(20,120));
 		if(message_taker && message_taker.activeInHierarchy)
 			message_taker.SendMessage("Take_Message", "active");

@@ -94,7 +94,7 @@ public class garage : MonoBehaviour {
             {
                 if (gta_start_.id_start == -1)
                 {
-                    gta_start_.id_start = UnityEngine.Random.Range(0, gta_start_.start_points.Length);
+                    gta_start_.id_start = Random.Range(0, gta_start_.start_points.Length);
                 }
 
                 p_car.transform.position = gta_start_.start_points_car[gta_start_.id_start].position;
