@@ -73,7 +73,6 @@ public class App_SMS : MonoBehaviour
 
 	public static int Check_sms_status(int id_sms)
 	{
-		int state = PlayerPrefs.GetInt(s_sms[id_sms].pprefs_key);
-		return state;
+		return PlayerPrefs.GetInt(s_sms[id_sms].pprefs_key);
 	}
 }

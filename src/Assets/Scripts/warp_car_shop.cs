@@ -47,7 +47,7 @@ public class warp_car_shop : MonoBehaviour
 
                 scr_GameUI.isHide_Controls = true;
 
-                temp_inst_car_shop = Instantiate(Resources.Load("Prefabs/Rooms/car_shop") as GameObject, new Vector3(transform.position.x, transform.position.y + 1000, transform.position.z), Quaternion.Euler(0, -90, 0)) as GameObject;
+                temp_inst_car_shop = Instantiate(Resources.Load("Prefabs/Rooms/car_shop"), new Vector3(transform.position.x, transform.position.y + 1000, transform.position.z), Quaternion.Euler(0, -90, 0)) as GameObject;
 
                 camera_car_shop = temp_inst_car_shop.transform.FindChild("Camera_shop").GetComponent<Camera>();
                 shop_car_scr = temp_inst_car_shop.GetComponent<shop_car>();

@@ -94,12 +94,11 @@ public class UI_element : MonoBehaviour {
 		text_player_money.text = "$" + Mathf.Round (player_money_temp); 
 		scr_GameUI = GetComponent<GameUI> ();
 		driving_licence_sources.Start_driving_licences ();
-		float[] distances = new float[32];
-		distances = Camera.main.GetComponent<Camera> ().layerCullDistances;
+		float[] distances = Camera.main.layerCullDistances;
 		distances [15] = 130;
 		distances [16] = 80;
 		distances [17] = 45;
-		Camera.main.GetComponent<Camera> ().layerCullDistances = distances;
+		Camera.main.layerCullDistances = distances;
 		isCanLerp_money = true;
 		isDayColorEdit = true;
 
@@ -257,7 +256,7 @@ public class UI_element : MonoBehaviour {
 	}
 
 	public void  Camera_render_mask (int id_mask)	{
-		Camera.main.GetComponent<Camera> ().cullingMask = layer_masks[id_mask];
+		Camera.main.cullingMask = layer_masks[id_mask];
 	}
 
 	public void  Congratulation ( int id_cong , int _money, int id_sprite)	{

@@ -91,8 +91,8 @@ public class Pizzeria : MonoBehaviour
 
         camera_manager.Initialization(null, this);
 
-        camera_manager.cameras[0].transforms[0] = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(2).transform;
-        camera_manager.cameras[0].transforms[1] = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(3).transform;
+        camera_manager.cameras[0].transforms[0] = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(2);
+        camera_manager.cameras[0].transforms[1] = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(3);
 
         Load_visitors();
     }
@@ -137,7 +137,7 @@ public class Pizzeria : MonoBehaviour
             Camera.main.transform.rotation = camera_eat.rotation;
             camera_manager.scr_GameUI.isHide_Controls = true;
             camera_manager.scr_GameUI.panels.playerControl.SetActive(false);
-            player.GetComponent<ThirdPersonUserControl>().Restore_fatigue_value(0f); ;
+            player.GetComponent<ThirdPersonUserControl>().Restore_fatigue_value(0f);
             scr_UI_element.Camera_render_mask(1);
             anim_officiant.Play("Hands_empty");
         }
@@ -146,7 +146,7 @@ public class Pizzeria : MonoBehaviour
         {
             scr_UI_element.anim_image_warp.Play("Locate_Disable");
 
-            Transform pspawn = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(1).transform;
+            Transform pspawn = pointers[2].GetComponent<Warp_Room>().Point2.transform.GetChild(1);
 
             scr_UI_element.player_vehicles[0].SetActive(true);
 
@@ -157,7 +157,7 @@ public class Pizzeria : MonoBehaviour
 
             scr_UI_element.isMission = true;
 
-            Instantiate(Resources.Load("Prefabs/Missions/Pizza_mission") as GameObject, Vector3.zero, Quaternion.identity);
+            Instantiate(Resources.Load("Prefabs/Missions/Pizza_mission"), Vector3.zero, Quaternion.identity);
 
             pointers[3].gameObject.SetActive(false);
         }
