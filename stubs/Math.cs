@@ -78,6 +78,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Rad2Deg = 57.29578f;
+		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		internal static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Floor(float f) => (float)Math.Floor(f);

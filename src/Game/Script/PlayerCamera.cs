@@ -26,7 +26,7 @@ public class PlayerCamera : MonoBehaviour {
 	// Поворот от направления игрока
 	public void Look_camera (float add_angle_x, float _angle_y, float _distance) {
 		Vector3 forward = player.forward;
-		angle_x = (float)System.Math.Atan2(forward.x, forward.z) * 57.29578f + add_angle_x;
+		angle_x = Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg + add_angle_x;
 		angle_y = _angle_y;
 		distance = _distance;
 	}
