@@ -60,10 +60,10 @@ public class Obj_stock : MonoBehaviour
   
 	public void Add_Obj(GameObject obj)//--onPickUp for player
 	{
-		int obj_type = obj.GetComponent<Pick_up_object>().type.GetHashCode();
+		Type_pick_Obj obj_type = obj.GetComponent<Pick_up_object>().type;
 		if(type == Type_pick_Obj.Garbage | type == Type_pick_Obj.ConcreteMixer || type == Type_pick_Obj.Concrete)
 		{
-			if(obj_type < 4)
+			if(obj_type < Type_pick_Obj.Concrete)
 			{
 				obj.SetActive(false);
 				obj.transform.SetParent(this.transform);
@@ -71,7 +71,7 @@ public class Obj_stock : MonoBehaviour
 			}
 			else
 			{
-				if(obj_type == 4)
+				if(obj_type == Type_pick_Obj.Concrete)
 				{
 					this.transform.parent.parent.SendMessage("Add_Concrete");
 				}
@@ -105,7 +105,7 @@ public class Obj_stock : MonoBehaviour
 			}
 			if(type == Type_pick_Obj.Generator)
 			{
-				if(obj_type == 5)
+				if(obj_type == Type_pick_Obj.Canister)
 				{
 					obj.SetActive(false);
 					this.SendMessage("Refill");
